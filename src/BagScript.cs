@@ -37,6 +37,7 @@ public class BagScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		m_objList = new List<GameObject>();
+		load();
 		Relist(string.Empty);
 		m_lastMousePos = new Vector2();
 		if (m_list == null) {
@@ -435,10 +436,12 @@ public class BagScript : MonoBehaviour {
 			}
 			if (GDataClassScript.Instance.isCanAddItem (itemId, 12, null, null, null, 1, false, m_other.m_list)!= null) {
 				GDataClassScript.Instance.showNote (GDataClassScript.Instance.m_lng.getStr ("储物箱已满"));
+				return;
 			}
 		} else {
 			if (GDataClassScript.Instance.isCanAddItem (itemId, 12, null, null, null, 1, m_sceneBag, null)!= null) {
 				GDataClassScript.Instance.showNote (GDataClassScript.Instance.m_lng.getStr ("Your bag is full"));
+				return;
 			}
 		}
 		if (m_sceneBag) {
@@ -635,6 +638,12 @@ public class BagScript : MonoBehaviour {
 		}
 	}
 	void updatePlayerInfo () {
+		PlayerScript playerInfo = PlayerScript.getPlayerInfo();
+		if (playerInfo) {
+			playerInfo.configAttribute(false);
+			playerInfo.updateInfo();
+		}
+		Relist(m_category);
 	}
 	
 	/// <summary>
@@ -868,7 +877,7 @@ public class BagScript : MonoBehaviour {
 		else{
 			list = m_list;
 		}
-		// A storage bag with no list yet, as on the Relist called from Start, draws no grid.
+		// A storage bag with no list yet draws no grid.
 		if (list == null) {
 			return;
 		}

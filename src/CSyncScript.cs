@@ -7,6 +7,8 @@ using UnityEngine;
 public class CSyncScript : MonoBehaviour
 {
     Socket clientSocket;
+    public string m_serverIP = "192.168.1.105";
+    public int m_serverPort = 12345;
 
     public CSyncScript()
     {
@@ -16,7 +18,7 @@ public class CSyncScript : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        SocketConnect("192.168.1.105", 12345);
+        SocketConnect(m_serverIP, m_serverPort);
     }
 
     void FixedUpdate()
@@ -30,8 +32,9 @@ public class CSyncScript : MonoBehaviour
         b.Write(x);
         b.Flush();
         // With BinaryWriter's default UTF-8 encoding, 'a' takes one byte and the float four, so
-        // the log prints "len: 5".
+        // the packet sent is 5 bytes.
         byte[] ss = m.ToArray();
+        Send(ss);
 
         Debug.Log("len: " + m.Length.ToString());
     }

@@ -43,11 +43,11 @@ public class CacheScript : MonoBehaviour
     //獲得最小的流星
     public GameObject getMinObj(){
     	//逐一檢查
-        for (int i = m_listMinLastPos; i < m_listMinSize; i++)
+        for (int n = 1; n <= m_listMinSize; n++)
         {
-            // The search starts at the last returned index and never wraps, so slots before it
-            // stay unchecked even after they are freed; with size 3 and index 2 busy, this returns
-            // null.
+            int i = (m_listMinLastPos + n) % m_listMinSize;
+            // The search starts after the last returned index and wraps round all the slots, so a
+            // freed slot is handed out again.
             if (m_listMin[i] && !m_listMin[i].activeSelf)
             {
             	//修改上一個下標
@@ -81,8 +81,9 @@ public class CacheScript : MonoBehaviour
     //獲得適中的流星
     public GameObject getMidObj(){
     	//逐一檢查
-        for (int i = m_listMidLastPos; i < m_listMidSize; i++)
+        for (int n = 1; n <= m_listMidSize; n++)
         {
+            int i = (m_listMidLastPos + n) % m_listMidSize;
             if (m_listMid[i] && !m_listMid[i].activeSelf)
             {
             	//修改上一個下標

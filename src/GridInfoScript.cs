@@ -39,10 +39,10 @@ public class GridInfoScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only m_hold 0 reports unused. A cleared cell (-1) and any other layer report used.
+	/// A cleared cell (-1) reports unused; a cell held by any layer, 0 included, reports used.
 	/// </summary>
 	public bool isThisUsed() {
-		if (m_hold == 0) {
+		if (m_hold == -1) {
 			return false;
 		}
 		

@@ -35,13 +35,13 @@ public class jumpDust : MonoBehaviour {
     }
 
     void FixedUpdate() {
-        // Negates velocity instead of setting a direction, so each step spent outside a border
-        // flips it again.
+        // Past the left border the dust moves right, past the right border it moves left, so a
+        // step spent outside a border keeps it heading back inside.
         if (transform.position.x <= m_leftBorder || 
             transform.position.x > m_rightBorder) {
             var rigidBody = gameObject.GetComponent<Rigidbody2D>();
             var vel = rigidBody.velocity;
-            vel.x *= -1; // VELOCITY REVERSE
+            vel.x = transform.position.x <= m_leftBorder ? Mathf.Abs(vel.x) : -Mathf.Abs(vel.x); // VELOCITY REVERSE
             rigidBody.velocity = vel;
         }
     }
