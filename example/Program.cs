@@ -15,7 +15,7 @@ static class Program
 		Services.SyncServer sync = new Services.SyncServer();
 		Scene.build(sync.Start(0));
 		Host.Step();
-		Console.WriteLine("Scene ready. Commands: step N, click/down/up NAME, mouse X Y, send NAME METHOD [ARG], trigger A B, collide A B, show [NAME], quit");
+		Console.WriteLine("Scene ready. Commands: step N, click/down/up NAME, mouse X Y, send NAME METHOD [ARG], trigger/collide A B [exit], show [NAME], quit");
 		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
 		for (string line = input.ReadLine(); line != null; line = input.ReadLine())
 		{
@@ -48,8 +48,9 @@ static class Program
 			case "trigger": case "collide":
 				GameObject a = find(w[1]), b = find(w[2]);
 				if (!a || !b) return;
-				if (w[0] == "trigger") a.SendMessage("OnTriggerEnter2D", b.GetComponent<Collider2D>(), SendMessageOptions.DontRequireReceiver);
-				else a.SendMessage("OnCollisionEnter2D", new Collision2D(b.GetComponent<Collider2D>()), SendMessageOptions.DontRequireReceiver);
+				string when = w.Length > 3 && w[3] == "exit" ? "Exit2D" : "Enter2D";
+				if (w[0] == "trigger") a.SendMessage("OnTrigger" + when, b.GetComponent<Collider2D>(), SendMessageOptions.DontRequireReceiver);
+				else a.SendMessage("OnCollision" + when, new Collision2D(b.GetComponent<Collider2D>()), SendMessageOptions.DontRequireReceiver);
 				Host.Step();
 				break;
 			default: Console.WriteLine("unknown command " + w[0]); break;
