@@ -5,7 +5,8 @@ using System.Reflection;
 
 /// <summary>
 /// The player ("Player"): figures, equipment slots and pickups. Each slot field holds the sceneLid
-/// of an entry of GDataClassScript.m_itemList, or "". Animator "status": 0 idle, 1 running.
+/// of an entry of GDataClassScript.m_itemList, or "". Animator "status" 0: the normal state, that a
+/// revive and an attack's end return to.
 /// </summary>
 public class PlayerScript : MonoBehaviour {
 	// The slot fields in BagScript's order (10000..10008) and the item type each one takes.
@@ -182,11 +183,9 @@ public class PlayerScript : MonoBehaviour {
 		}
 	}
 
+	// Back to running after a revive, which has set the animator's status itself.
 	public void startRun () {
 		m_running = true;
-		if (m_ani) {
-			m_ani.SetInteger("status", 1);
-		}
 	}
 
 	void FixedUpdate () {
