@@ -37,6 +37,7 @@ public static class Scene
 	/// </summary>
 	public static void build(int syncPort)
 	{
+		Application.loadedLevelName = "maptest";
 		GameObject map = make("MapEditor");
 		map.AddComponent<ResManagerScript>();
 		AutoMapShowScript mapScript = map.AddComponent<AutoMapShowScript>();
@@ -125,11 +126,11 @@ public static class Scene
 		menu.m_obj = drawing;
 
 		GameObject cave = ui("CaveDlg", canvas, 300, 200);
-		cave.transform.position = new Vector3(12.7f, 3.2f, 0);
 		CommonDlgScript caveDlg = cave.AddComponent<CommonDlgScript>();
 		caveDlg.m_tag = "cave";
 		caveDlg.m_title = label("CaveTitle", cave);
 		caveDlg.m_title.text = "A cave leads down";
+		cave.transform.position = new Vector3(12.7f, 3.2f, 0);
 
 		// A box that drops a reward when hit, clicked or destroyed.
 		GameObject box = make("Box", null, 0, 3);
