@@ -84,7 +84,9 @@ static class Program
 			ParameterInfo[] ps = m.GetParameters();
 			object[] values = new object[ps.Length];
 			for (int i = 0; i < ps.Length; i++)
-				values[i] = i == 0 && arg != null ? Convert.ChangeType(arg, ps[i].ParameterType, CultureInfo.InvariantCulture) : ps[i].DefaultValue is DBNull ? null : ps[i].DefaultValue;
+				values[i] = i > 0 || arg == null ? (ps[i].DefaultValue is DBNull ? null : ps[i].DefaultValue)
+					: typeof(Component).IsAssignableFrom(ps[i].ParameterType) ? find(arg)?.GetComponent(ps[i].ParameterType)
+					: Convert.ChangeType(arg, ps[i].ParameterType, CultureInfo.InvariantCulture);
 			object ret = m.Invoke(mb, values);
 			if (m.ReturnType != typeof(void)) Console.WriteLine(method + " returned " + (ret is UnityEngine.Object o && !o ? "null" : ret ?? "null"));
 			return;

@@ -464,6 +464,7 @@ public class BagScript : MonoBehaviour {
 			}
 		}
 		save ();
+		m_other.save ();
 		// Moving shrank the source list, so a selection past the end steps back one and bottoms
 		// out at -1. For example, with 3 items and index 2 selected, the selection becomes 1. With
 		// 1 item and index 0 selected, it becomes -1.

@@ -203,6 +203,7 @@ public class BagTests
 		Host.Step();
 		Assert.Equal(3, bag.m_curItem);
 		Assert.Equal("lgrBread3 lgrKey lgrDrawTree", shown(chest));
+		Assert.Contains("lgrDrawTree", PlayerPrefs.GetString("chest1"));
 		down(cell(chest, 2).gameObject);
 		chest.onMoveItemTo(bag);
 		Host.Step();
