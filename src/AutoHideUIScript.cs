@@ -27,12 +27,7 @@ public class AutoHideUIScript : MonoBehaviour {
 			rate = Mathf.Max(0, 1 - (m_timer - m_delay) / m_speed);
 		}
 		// Alpha only goes down, so parts already fainter than the fade stay as they are.
-		foreach (Image a in GetComponentsInChildren<Image>()) {
-			Color c = a.color;
-			c.a = Mathf.Min(c.a, rate);
-			a.color = c;
-		}
-		foreach (Text a in GetComponentsInChildren<Text>()) {
+		foreach (Graphic a in GetComponentsInChildren<Graphic>()) {
 			Color c = a.color;
 			c.a = Mathf.Min(c.a, rate);
 			a.color = c;

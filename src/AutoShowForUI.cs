@@ -31,12 +31,7 @@ public class AutoShowForUI : MonoBehaviour {
 			alpha = m_alpha * m_timer / m_time;
 		}
 		// Alpha only goes up, so parts already brighter stay as they are.
-		foreach (Image a in GetComponentsInChildren<Image>()) {
-			Color c = a.color;
-			c.a = Mathf.Max(c.a, alpha);
-			a.color = c;
-		}
-		foreach (Text a in GetComponentsInChildren<Text>()) {
+		foreach (Graphic a in GetComponentsInChildren<Graphic>()) {
 			Color c = a.color;
 			c.a = Mathf.Max(c.a, alpha);
 			a.color = c;
