@@ -15,7 +15,7 @@ static class Program
 		Services.SyncServer sync = new Services.SyncServer();
 		Scene.build(sync.Start(0));
 		Host.Step();
-		Console.WriteLine("Scene ready. Commands: step N, click/down/up NAME, mouse X Y, send NAME METHOD [ARG], trigger A B, collide A B, show [NAME], quit");
+		Console.WriteLine("Scene ready. Commands: step N, click/down/up NAME, mouse X Y, send NAME METHOD [ARG], set NAME FIELD VALUE, trigger A B, collide A B, show [NAME], quit");
 		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
 		for (string line = input.ReadLine(); line != null; line = input.ReadLine())
 		{
@@ -45,6 +45,7 @@ static class Program
 				Host.Step();
 				break;
 			case "send": send(find(w[1]), w[2], w.Length > 3 ? w[3] : null); Host.Step(); break;
+			case "set": set(find(w[1]), w[2], w[3]); break;
 			case "trigger": case "collide":
 				GameObject a = find(w[1]), b = find(w[2]);
 				if (!a || !b) return;
@@ -89,6 +90,18 @@ static class Program
 			return;
 		}
 		Console.WriteLine(obj.name + " has no method " + method);
+	}
+
+	// Sets a public field of one of the object's scripts, as the scene file would.
+	static void set(GameObject obj, string field, string value)
+	{
+		if (!obj) return;
+		foreach (MonoBehaviour mb in obj.GetComponents<MonoBehaviour>())
+		{
+			FieldInfo f = mb.GetType().GetField(field);
+			if (f != null) { f.SetValue(mb, Convert.ChangeType(value, f.FieldType, CultureInfo.InvariantCulture)); return; }
+		}
+		Console.WriteLine(obj.name + " has no field " + field);
 	}
 
 	static void show(GameObject root)

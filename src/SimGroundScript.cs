@@ -29,11 +29,14 @@ public class SimGroundScript : MonoBehaviour {
 		m_shadow.transform.parent = transform;
 	}
 
-	void FixedUpdate () {
-		// The shadow stays on the ground line under the drop.
+	// The shadow stays on the ground line under the drop, placed after the physics step has moved it.
+	void Update () {
 		if (m_shadow) {
 			m_shadow.transform.position = new Vector3(transform.position.x, m_groundY, transform.position.z + 0.001f);
 		}
+	}
+
+	void FixedUpdate () {
 		Rigidbody2D body = GetComponent<Rigidbody2D>();
 		if (body == null || body.isKinematic || transform.position.y > m_groundY) return;
 		Vector3 pos = transform.position;
