@@ -2,6 +2,7 @@
 // components and sends it the engine's frames and the player's events, one command a line, from
 // standard input or from the file named as the first argument.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -23,8 +24,11 @@ static class Program
 			if (w.Length == 0 || w[0].StartsWith("#")) continue;
 			if (w[0] == "quit") break;
 			Console.WriteLine("> " + line.Trim());
+			Dictionary<GameObject, string> before = new Dictionary<GameObject, string>();
+			foreach (GameObject go in Host.Objects) before[go] = describe(go);
 			try { run(w); }
-			catch (Exception e) { Console.WriteLine("error: " + e.Message); }
+			catch (Exception e) { Console.WriteLine("error: " + (e.InnerException ?? e).Message); }
+			if (w[0] != "show") report(before);
 		}
 		sync.Stop();
 	}
@@ -113,19 +117,43 @@ static class Program
 			if (root ? go == root : go.transform.parent == null) print(go, 0);
 	}
 
-	static void print(GameObject go, int depth)
+	// What an event did: the texts, images, layers and active states that changed, and the objects
+	// made (by the top of each new subtree) or removed.
+	static void report(Dictionary<GameObject, string> before)
 	{
-		string line = new string(' ', depth * 2) + go.name + (go.activeSelf ? "" : " (inactive)");
+		List<string> made = new List<string>();
+		int kept = 0;
+		foreach (GameObject go in Host.Objects)
+		{
+			if (!before.TryGetValue(go, out string was))
+			{
+				if (go.transform.parent == null || before.ContainsKey(go.transform.parent.gameObject)) made.Add(go.name);
+				continue;
+			}
+			kept++;
+			if (was != describe(go)) Console.WriteLine("  " + was + "  ->  " + describe(go));
+		}
+		if (made.Count > 0) Console.WriteLine("  made: " + string.Join(", ", made));
+		if (before.Count > kept) Console.WriteLine("  removed " + (before.Count - kept) + " objects");
+	}
+
+	static string describe(GameObject go)
+	{
+		string line = go.name + (go.activeSelf ? "" : " (inactive)");
 		Text text = go.GetComponent<Text>();
 		if (text && !string.IsNullOrEmpty(text.text)) line += " text=\"" + text.text + "\"";
 		SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
 		Image image = go.GetComponent<Image>();
 		Sprite sprite = sr ? sr.sprite : image ? image.sprite : null;
 		if (sprite) line += " sprite=" + sprite.texture.name;
-		Vector3 p = go.transform.position;
-		line += string.Format(CultureInfo.InvariantCulture, " pos=({0:0.##},{1:0.##})", p.x, p.y);
 		if (go.layer != 0) line += " layer=" + LayerMask.LayerToName(go.layer);
-		Console.WriteLine(line);
+		return line;
+	}
+
+	static void print(GameObject go, int depth)
+	{
+		Vector3 p = go.transform.position;
+		Console.WriteLine(new string(' ', depth * 2) + describe(go) + string.Format(CultureInfo.InvariantCulture, " pos=({0:0.##},{1:0.##})", p.x, p.y));
 		for (int i = 0; i < go.transform.childCount; i++) print(go.transform.GetChild(i).gameObject, depth + 1);
 	}
 }

@@ -220,17 +220,13 @@ public class PlayerScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The attack frame hits m_target: an enemy loses m_atk hp, a box takes the hit.
+	/// The attack frame hits m_target: the enemy loses m_atk hp.
 	/// </summary>
 	public void onAttack () {
 		if (m_target == null) return;
 		EnemyCommonScript enemy = m_target.GetComponent<EnemyCommonScript>();
 		if (enemy) {
 			enemy.m_hp -= m_atk;
-		}
-		BoxScript box = m_target.GetComponent<BoxScript>();
-		if (box) {
-			box.onUnattack(gameObject, m_atk, null, "sword");
 		}
 	}
 

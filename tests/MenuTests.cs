@@ -65,7 +65,6 @@ public class MenuTests
 		click("ResetMapButton");
 		Assert.False(alive("MenuPanel"));
 		Host.Step();
-		Application.loadedLevelName = "maptest";
 		click("RetryButton");
 		Assert.False(alive("UIResetMapDlg(Clone)"));
 		Assert.False(alive("MapEditor"));
