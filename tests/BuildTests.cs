@@ -37,7 +37,9 @@ public class BuildTests
 		string text = output.ToString();
 		Assert.Contains("Image sprite=lgrSword1", text);
 		Assert.Contains("onButtonDown: 1", text);
+		Assert.Contains("ActionLabel  ->  ActionLabel text=\"Equip/Use\"", text);
 		Assert.Contains("onButtonUp", text);
+		Assert.Contains("> click BackButton\n  removed 24 objects", text.Replace("\r", ""));
 		Assert.Contains("no object MenuPanel", text);
 		Assert.Contains("no active object Nowhere", text);
 		Assert.Contains("unknown command jump", text);
