@@ -206,14 +206,14 @@ public class PlayerScript : MonoBehaviour {
 		if (reward == null) return;
 		GDataClassScript data = GDataClassScript.Instance;
 		if (reward.m_category == "money" || reward.m_type == "coins") {
-			data.m_coinsCount += System.Math.Max(1, reward.m_count);
+			data.m_coinsCount += Mathf.Max(1, reward.m_count);
 			data.updateUI();
 		} else {
 			string itemType = reward.m_type.Length > 0 ? reward.m_type : null;
 			string category = reward.m_category.Length > 0 ? reward.m_category : null;
 			string type = reward.m_t.Length > 0 ? reward.m_t : null;
 			if (data.isCanAddItem(reward.m_index, 12, itemType, category, type, 1, true, null) != null) return;
-			data.addItem(reward.m_index, itemType, category, type, System.Math.Max(1, reward.m_count));
+			data.addItem(reward.m_index, itemType, category, type, Mathf.Max(1, reward.m_count));
 		}
 		Debug.Log("picked up " + reward.m_index);
 		Destroy(reward.gameObject);

@@ -33,31 +33,41 @@ public class UIToolBarScript : MonoBehaviour {
 			Destroy(obj);
 		}
 		m_buttons.Clear();
-		GameObject map = GameObject.Find("MapEditor");
-		ResManagerScript rm = map ? map.GetComponent<ResManagerScript>() : null;
 		for (int i = 0; i < m_list.Count; ++i) {
 			Dictionary<string, string> item = findItem(m_list[i]);
-			GameObject button = (GameObject)Instantiate(Resources.Load("UIBagButton"));
-			button.transform.parent = transform;
-			button.transform.localScale = new Vector3(1, 1, 1);
-			RectTransform tr = button.GetComponent<RectTransform>();
-			tr.anchoredPosition = new Vector2(i * m_cellSize, 0);
-			tr.sizeDelta = new Vector2(m_cellSize, m_cellSize);
-			ButtonInfoScript info = button.GetComponent<ButtonInfoScript>();
-			item.TryGetValue("itemid", out info.m_buttonID);
-			info.m_buttonIndex = i;
-			if (rm) {
-				Image image = info.m_image.GetComponent<Image>();
-				image.sprite = rm.getIconInResUseInfo(info.m_buttonID);
-				if (image.sprite == null) {
-					image.sprite = rm.getIconInRes(info.m_buttonID);
-				}
-			}
-			string count;
+			string itemId, count;
+			item.TryGetValue("itemid", out itemId);
 			item.TryGetValue("count", out count);
+			ButtonInfoScript info = makeButton(transform, i, m_cellSize, itemId);
 			info.m_bottomText.GetComponent<Text>().text = (count != null && count != "1") ? count : string.Empty;
-			m_buttons.Add(button);
+			m_buttons.Add(info.gameObject);
 		}
+	}
+
+	/// <summary>
+	/// A UIBagButton in row place c_index under c_parent, showing the item's icon; the resource
+	/// list uses it too.
+	/// </summary>
+	public static ButtonInfoScript makeButton(Transform c_parent, int c_index, float c_size, string c_itemId) {
+		GameObject button = (GameObject)Instantiate(Resources.Load("UIBagButton"));
+		button.transform.parent = c_parent;
+		button.transform.localScale = new Vector3(1, 1, 1);
+		RectTransform tr = button.GetComponent<RectTransform>();
+		tr.anchoredPosition = new Vector2(c_index * c_size, 0);
+		tr.sizeDelta = new Vector2(c_size, c_size);
+		ButtonInfoScript info = button.GetComponent<ButtonInfoScript>();
+		info.m_buttonID = c_itemId;
+		info.m_buttonIndex = c_index;
+		GameObject map = GameObject.Find("MapEditor");
+		ResManagerScript rm = map ? map.GetComponent<ResManagerScript>() : null;
+		if (rm) {
+			Image image = info.m_image.GetComponent<Image>();
+			image.sprite = rm.getIconInResUseInfo(c_itemId);
+			if (image.sprite == null) {
+				image.sprite = rm.getIconInRes(c_itemId);
+			}
+		}
+		return info;
 	}
 
 	Dictionary<string, string> findItem(string c_sceneLid) {

@@ -115,36 +115,13 @@ namespace UnityEngine
 			if (v == null) return null;
 			if (typeof(Object).IsAssignableFrom(t) && v.IsString)
 			{
-				string s = (string)v;
-				if (!s.StartsWith("@"))
-				{
-					Object o = Load(s);
-					if (t == typeof(Sprite) && o is Texture2D tex) o = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-					return t.IsInstanceOfType(o) ? o : null;
-				}
-				GameObject go = all.Find(o => o.name == s.Substring(1));
+				GameObject go = all.Find(o => "@" + o.name == (string)v);
 				if (go == null || t == typeof(GameObject) || t == typeof(Object)) return go;
 				return go.GetComponent(t);
 			}
 			if (t == typeof(string)) return v.IsString ? (string)v : v.ToJson();
 			if (t == typeof(bool)) return (bool)v;
-			if (t.IsEnum) return v.IsString ? Enum.Parse(t, (string)v) : Enum.ToObject(t, (int)v);
 			if (t.IsPrimitive) return Convert.ChangeType(num(v), t);
-			if (t == typeof(Vector2)) return new Vector2(num(v[0]), num(v[1]));
-			if (t == typeof(Vector3)) return new Vector3(num(v[0]), num(v[1]), v.Count > 2 ? num(v[2]) : 0);
-			if (t == typeof(Color)) return new Color(num(v[0]), num(v[1]), num(v[2]), v.Count > 3 ? num(v[3]) : 1);
-			if (t.IsArray)
-			{
-				Array a = Array.CreateInstance(t.GetElementType(), v.Count);
-				for (int i = 0; i < v.Count; i++) a.SetValue(convert(v[i], t.GetElementType(), all), i);
-				return a;
-			}
-			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-			{
-				IList l = (IList)Activator.CreateInstance(t);
-				for (int i = 0; i < v.Count; i++) l.Add(convert(v[i], t.GetGenericArguments()[0], all));
-				return l;
-			}
 			throw new Exception("prefab value " + v.ToJson() + " does not fit " + t.Name);
 		}
 	}
