@@ -1063,15 +1063,15 @@ public class BagScript : MonoBehaviour {
 					i--;
 					continue;
 				}
-				int itemIndex = i;
+				int itemIndex = index - 1;
 				GameObject button = null;
-				if (m_curItem == i) {
+				if (m_curItem == itemIndex) {
 					button = (GameObject) Resources.Load("UIBagButtonSel");
 				} else {
 					button = (GameObject) Resources.Load("UIBagButton");
 				}
 				button = (GameObject)Instantiate(button);
-				if (m_curItem == i) {
+				if (m_curItem == itemIndex) {
 					m_curObj = button;
 				}
 				button.transform.parent = m_content.transform;
@@ -1099,7 +1099,7 @@ public class BagScript : MonoBehaviour {
 						info.m_bottomText.GetComponent<Text>().text = string.Empty;
 					}
 				}
-				if(i == m_curItem){
+				if(itemIndex == m_curItem){
 					showItemInfo(itemObj);
 				}
 				button.AddComponent<TableViewCellClickScript>().m_msgReceiver = this.gameObject;

@@ -62,8 +62,27 @@ public class BagTests
 		bag.onPageShow();
 		Host.Step();
 		Assert.Equal(12, bag.m_content.GetComponentsInChildren<ButtonInfoScript>().Length);
-		Assert.Equal("lgrBread", sprite(cell(bag, 0)));
-		Assert.Null(cell(bag, 1));
+		Assert.Equal("lgrBread", sprite(cell(bag, 3)));
+		Assert.Null(cell(bag, 0));
+	}
+
+	// A category page's cell carries its item's place in the list: selecting and using it eats the bread.
+	[Fact]
+	public void UseOnACategoryPageActsOnTheShownItem()
+	{
+		Play.start();
+		bag.m_category = "food";
+		bag.onPageShow();
+		Host.Step();
+		player.m_hp = 40;
+		down(bag.m_content.GetComponentInChildren<ButtonInfoScript>().gameObject);
+		Assert.Equal(3, Play.get<ButtonInfoScript>("UIBagButtonSel(Clone)").m_buttonIndex);
+		Assert.Equal("Bread", Play.text("ShopNameLabel"));
+		bag.onUse();
+		Host.Step(100);
+		Assert.Equal(70, player.m_hp);
+		Assert.Equal("2", Play.bag[3]["count"]);
+		Assert.Equal("lgrHelmet1", Play.bag[0]["itemid"]);
 	}
 
 	[Fact]
