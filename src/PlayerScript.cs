@@ -27,6 +27,19 @@ public class PlayerScript : MonoBehaviour {
 	public string m_itemShield = string.Empty, m_itemSword = string.Empty, m_itemGun = string.Empty, m_itemLeftGun = string.Empty;
 	public string m_lastSceneFrame = string.Empty;
 
+	// The saved equipped items (m_itemList) go back into their slots; an entry pushed out returns to
+	// the bag, as BagScript.onUseItem does.
+	void Start () {
+		GDataClassScript data = GDataClassScript.Instance;
+		foreach (Dictionary<string, string> item in data.m_itemList.ToArray()) {
+			Dictionary<string, string> old = data.getItemInfoBySceneLid(setupItem(null, item["sceneLid"]), false);
+			if (old != null) {
+				data.m_sceneItemList.Add(old);
+				data.m_itemList.Remove(old);
+			}
+		}
+	}
+
 	public static PlayerScript getPlayerInfo () {
 		GameObject player = GameObject.Find("Player");
 		return player ? player.GetComponent<PlayerScript>() : null;

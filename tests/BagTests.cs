@@ -249,6 +249,22 @@ public class BagTests
 		Assert.Equal(12, chest.m_content.GetComponentsInChildren<ButtonInfoScript>().Length);
 	}
 
+	// The sword equipped and saved is back in its slot at the next start, not in the bag.
+	[Fact]
+	public void AnEquippedItemIsBackInItsSlotAfterARestart()
+	{
+		Play.start();
+		use(bag, 1);
+		string sword = player.m_itemSword;
+		Host.Click(Play.obj("SaveButton"));
+		Host.Reset();
+		Scene.build(0);
+		Host.Step();
+		Assert.Equal(sword, player.m_itemSword);
+		Assert.DoesNotContain(Play.bag, item => item["sceneLid"] == sword);
+		Assert.Equal("ATK: 15.0", Play.text("ATKStatus"));
+	}
+
 	[Fact]
 	public void UpgradeSpendsLevelCubedTimesTenCoins()
 	{
