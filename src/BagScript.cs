@@ -232,7 +232,7 @@ public class BagScript : MonoBehaviour {
 				playerInfo.m_itemSword = string.Empty;
 				// The equipped sword object is destroyed and the default sword is reactivated in
 				// its place, together with its reward info.
-				if (playerInfo.m_sword) {
+				if (playerInfo.m_sword && playerInfo.m_sword != playerInfo.m_defSword) {
 					Destroy(playerInfo.m_sword);
 					playerInfo.m_sword = null;
 					playerInfo.m_itemSwordInfo = null;
@@ -254,7 +254,7 @@ public class BagScript : MonoBehaviour {
 					GDataClassScript.Instance.m_itemList.Remove(dictionary);
 				}
 				playerInfo.m_itemGun = string.Empty;
-				if(playerInfo.m_gun){
+				if(playerInfo.m_gun && playerInfo.m_gun != playerInfo.m_defGun){
 					Destroy(playerInfo.m_gun);
 					playerInfo.m_gun = null;
 				}
@@ -995,6 +995,7 @@ public class BagScript : MonoBehaviour {
 					GameObject itemObj = null;
 					if(itemLid.Length > 0){
 						itemObj = m_rm.makeObjectByLid(itemLid);
+						m_objList.Add(itemObj);
 						if (itemObj && itemInfo != null) {
 							itemObj.GetComponent<RewardCommonScript>().m_durability = float.Parse(itemInfo["durability"]);
 						}

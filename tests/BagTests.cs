@@ -139,6 +139,8 @@ public class BagTests
 		Assert.Equal(4, Play.bag.Count);
 		Assert.Equal("DEF: 3.0%", Play.text("DEFStatus"));
 		Assert.Equal("lgrHelmet1", sprite(Play.get<ButtonInfoScript>("HelmetStatus")));
+		// Each Relist's slot item object goes with the next Relist: one is left, not one a Relist.
+		Assert.Single(Host.Objects, o => o.name == "lgrHelmet1");
 		use(bag, 1);
 		Assert.True(player.m_gun && player.m_gun != player.m_defGun && !player.m_defGun.activeSelf);
 		use(bag, 1);
@@ -169,6 +171,10 @@ public class BagTests
 	public void UnequipReturnsItemsAndDefaultsAndNotWhenTheBagIsFull()
 	{
 		Play.start();
+		// Removing from the empty sword and gun slots keeps the default weapons.
+		foreach (int slot in new[] { 10006, 10007 }) { bag.m_curItem = slot; bag.onUse(); }
+		Host.Step();
+		Assert.True(player.m_defSword && player.m_defGun);
 		use(bag, 1);
 		use(bag, 1);
 		down(Play.obj("SwordStatus"));
