@@ -338,6 +338,7 @@ public class BagScript : MonoBehaviour {
 			GameObject itemE = m_rm.makeObjectByLid(itemId);
 			if(itemE){
 				player.GetComponent<PlayerScript>().useItme(itemE.GetComponent<RewardCommonScript>());
+				Destroy(itemE);
 				player.GetComponent<PlayerScript>().updateInfo();
 				if(encodeType == "m"){
 					GDataClassScript.Instance.removeItem(itemId,1,m_sceneBag);
@@ -350,6 +351,7 @@ public class BagScript : MonoBehaviour {
 			GameObject itemE = m_rm.makeObjectByLid(itemId);
 			if(itemE){
 				mapEncoder.putObjectToScene(itemId,mapEncoder.m_player.transform.position);
+				Destroy(itemE);
 				Relist(m_category);
 			}
 		}
@@ -597,6 +599,7 @@ public class BagScript : MonoBehaviour {
 		m_curObj = null;
 		m_curIcon = null;
 		m_mouseMoving = false;
+		m_mouseTimer=0;
 	}
 	public void onButtonDown (GameObject c_obj) {
 		Debug.Log ("onButtonDown");
@@ -787,9 +790,9 @@ public class BagScript : MonoBehaviour {
 			value+="-";
 		}
 		if (c_pre) {
-			value+=(c_value*100).ToString("f1")+"%";
+			value+=(Mathf.Abs(c_value)*100).ToString("f1")+"%";
 		} else {
-			value+=c_value.ToString("f1");
+			value+=Mathf.Abs(c_value).ToString("f1");
 		}
 		obj.GetComponentInChildren<Text> ().text = value;
 		obj.transform.parent = c_root.transform;

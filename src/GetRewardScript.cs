@@ -125,6 +125,7 @@ public class GetRewardScript : MonoBehaviour {
 			}else{	//default
 				RewardCommonScript rewardInfo	=	m_resManager.getRewardInfo( lid );
 				if (rewardInfo == null) {
+					Destroy(objToSet);
 					return;
 				}
 				
@@ -218,6 +219,9 @@ public class GetRewardScript : MonoBehaviour {
 			DrawableItemScript dis	=	this.gameObject.GetComponent<DrawableItemScript> ();
 			if (dis) {
 				GameObject rew	=	m_resManager.makeObjectByLid(lid);
+				if (rew == null) {
+					return;
+				}
 				// Grid cell times tile size gives world position. z is fixed at 14.
 				rew.transform.position	=	new Vector3(dis.m_atX*mapScript.m_tiledWdith,dis.m_atY*mapScript.m_tiledHeight,14.0f);
 				DrawableItemScript disdis	=	rew.GetComponent<DrawableItemScript> ();
