@@ -22,15 +22,10 @@ public class CameraConMainScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Hides the panel and deletes it, as CommonDlgScript.hideThis does.
+	/// Hides the panel and deletes it through CommonDlgScript.hideThis.
 	/// </summary>
 	public void hideThisUI(GameObject c_ui) {
 		if (c_ui == null) return;
-		MoveToScriptForUI toM = c_ui.AddComponent<MoveToScriptForUI>();
-		toM.m_autoDelObj = true;
-		toM.m_dest = new Vector2(0, 0);
-		AutoHideUIScript AUIH = c_ui.AddComponent<AutoHideUIScript>();
-		AUIH.setTime(0.1f, 0.0f);
-		AUIH.m_delWhenHide = true;
+		c_ui.AddComponent<CommonDlgScript>().hideThis();
 	}
 }
