@@ -67,8 +67,7 @@ public class BagScript : MonoBehaviour {
 		// The drag copy appears only after 10 frames of holding, so a quick tap selects without
 		// spawning it.
 		if(m_mouseTimer<10)return;
-		Vector2 pos;pos = new Vector2();
-		pos = Input.mousePosition;
+		Vector2 pos = Input.mousePosition;
 		// On touch, the last touch in the Moved phase overrides the mouse position. If no touch
 		// moved, the mouse position is used.
 		if ((Input.touchCount > 0)) {
@@ -108,10 +107,6 @@ public class BagScript : MonoBehaviour {
 		} else {
 			dictionary = m_list[m_curItem];
 		}
-		string itemId;dictionary.TryGetValue("itemid", out itemId);
-		string itemCategory;dictionary.TryGetValue("itemcategory", out itemCategory);
-		string itemType;dictionary.TryGetValue("itemtype", out itemType);
-		string encodeType;dictionary.TryGetValue("type", out encodeType);
 		if (m_toolbar == null) {
 			GameObject map = GameObject.Find("UIItemMenu");
 			if (map) {
@@ -305,14 +300,13 @@ public class BagScript : MonoBehaviour {
 		}
 		string itemId;dictionary.TryGetValue("itemid", out itemId);
 		string itemCategory;dictionary.TryGetValue("itemcategory", out itemCategory);
-		string itemType;dictionary.TryGetValue("itemtype", out itemType);
-		string encodeType;dictionary.TryGetValue("type", out encodeType);
+		string stackType;dictionary.TryGetValue("type", out stackType);
 		if (c_category != null && c_category != itemCategory) {
 			return;
 		}
-		AutoMapShowScript mapEncoder = GameObject.Find("MapEditor").GetComponent<AutoMapShowScript>();
-		if(itemCategory == "equip" && mapEncoder){
-			PlayerScript playerInfo2 = mapEncoder.m_player.GetComponent<PlayerScript>();
+		AutoMapShowScript mapScript = GameObject.Find("MapEditor").GetComponent<AutoMapShowScript>();
+		if(itemCategory == "equip" && mapScript){
+			PlayerScript playerInfo2 = mapScript.m_player.GetComponent<PlayerScript>();
 			if(playerInfo2.isEquip(dictionary["sceneLid"].ToString())){
 				return;
 			}
@@ -334,24 +328,24 @@ public class BagScript : MonoBehaviour {
 		}
 		// Food applies its effect to the player. Only entries with type "m" lose one unit; other
 		// food stays in the bag.
-		if(itemCategory == "food"&& mapEncoder){
-			GameObject itemE = m_rm.makeObjectByLid(itemId);
-			if(itemE){
-				player.GetComponent<PlayerScript>().useItme(itemE.GetComponent<RewardCommonScript>());
-				Destroy(itemE);
+		if(itemCategory == "food"&& mapScript){
+			GameObject itemObj = m_rm.makeObjectByLid(itemId);
+			if(itemObj){
+				player.GetComponent<PlayerScript>().useItem(itemObj.GetComponent<RewardCommonScript>());
+				Destroy(itemObj);
 				player.GetComponent<PlayerScript>().updateInfo();
-				if(encodeType == "m"){
+				if(stackType == "m"){
 					GDataClassScript.Instance.removeItem(itemId,1,m_sceneBag);
 				}
 				Relist(m_category);
 			}
 		}
 		// A drawing places its object at the player's position. The bag entry is not removed here.
-		if(itemCategory == "drawing"&& mapEncoder){
-			GameObject itemE = m_rm.makeObjectByLid(itemId);
-			if(itemE){
-				mapEncoder.putObjectToScene(itemId,mapEncoder.m_player.transform.position);
-				Destroy(itemE);
+		if(itemCategory == "drawing"&& mapScript){
+			GameObject itemObj = m_rm.makeObjectByLid(itemId);
+			if(itemObj){
+				mapScript.putObjectToScene(itemId,mapScript.m_player.transform.position);
+				Destroy(itemObj);
 				Relist(m_category);
 			}
 		}
@@ -379,9 +373,6 @@ public class BagScript : MonoBehaviour {
 			dictionary = m_list[m_curItem];
 		}
 		string itemId;dictionary.TryGetValue("itemid", out itemId);
-		string itemCategory;dictionary.TryGetValue("itemcategory", out itemCategory);
-		string itemType;dictionary.TryGetValue("itemtype", out itemType);
-		string encodeType;dictionary.TryGetValue("type", out encodeType);
 		GameObject player = GameObject.Find ("Player");
 		if(player && player.GetComponent<PlayerScript>().isEquip(itemId)){
 			GDataClassScript.Instance.showNote("不能操作装备中的物品");
@@ -421,12 +412,6 @@ public class BagScript : MonoBehaviour {
 		}
 		string itemId;
 		dictionary.TryGetValue ("itemid", out itemId);
-		string itemCategory;
-		dictionary.TryGetValue ("itemcategory", out itemCategory);
-		string itemType;
-		dictionary.TryGetValue ("itemtype", out itemType);
-		string encodeType;
-		dictionary.TryGetValue ("type", out encodeType);
 		if (m_sceneBag) {
 			if (m_curItem < 0 || m_curItem >= GDataClassScript.Instance.m_sceneItemList.Count) {
 				return;
@@ -497,21 +482,20 @@ public class BagScript : MonoBehaviour {
 			GDataClassScript.Instance.saveToLoc(null);
 		}
 		else{
-			List<Dictionary<string, string>> nameList = m_list;
-			JsonData nameListA = new JsonData ();
-			foreach (Dictionary<string, string> dictionary in nameList) {
-				JsonData na1 = new JsonData ();
-				na1 ["lid"] = dictionary ["itemid"];
-				na1 ["durability"] = int.Parse (dictionary ["durability"]);
-				na1 ["count"] = int.Parse (dictionary ["count"]);
-				na1 ["sceneLid"] = dictionary ["sceneLid"];
-				na1 ["type"] = dictionary ["type"];
-				na1 ["itemcategory"] = dictionary ["itemcategory"];
-				na1 ["itemtype"] = dictionary ["itemtype"];
-				nameListA.Add (na1);
+			JsonData listJson = new JsonData ();
+			foreach (Dictionary<string, string> dictionary in m_list) {
+				JsonData itemJson = new JsonData ();
+				itemJson ["lid"] = dictionary ["itemid"];
+				itemJson ["durability"] = int.Parse (dictionary ["durability"]);
+				itemJson ["count"] = int.Parse (dictionary ["count"]);
+				itemJson ["sceneLid"] = dictionary ["sceneLid"];
+				itemJson ["type"] = dictionary ["type"];
+				itemJson ["itemcategory"] = dictionary ["itemcategory"];
+				itemJson ["itemtype"] = dictionary ["itemtype"];
+				listJson.Add (itemJson);
 			}
-			Debug.Log ("save :" + m_storeLid + " " + nameListA.ToJson ());
-			PlayerPrefs.SetString (m_storeLid, nameListA.ToJson ());
+			Debug.Log ("save :" + m_storeLid + " " + listJson.ToJson ());
+			PlayerPrefs.SetString (m_storeLid, listJson.ToJson ());
 			PlayerPrefs.Save ();
 		}
 	}
@@ -526,32 +510,32 @@ public class BagScript : MonoBehaviour {
 			if (m_list == null) {
 				m_list = new List<Dictionary<string, string>> ();
 			}
-			string managerA = PlayerPrefs.GetString (m_storeLid);
-			Debug.Log ("load bag data :" + managerA);
-			if (managerA != null && managerA.Length > 0) {
-				JsonData parseA = JsonMapper.ToObject (managerA);
-				if (parseA != null) {
+			string savedText = PlayerPrefs.GetString (m_storeLid);
+			Debug.Log ("load bag data :" + savedText);
+			if (savedText != null && savedText.Length > 0) {
+				JsonData listJson = JsonMapper.ToObject (savedText);
+				if (listJson != null) {
 					// The list is cleared only after the text parses, so a load replaces the list
 					// rather than appending to it.
 					m_list.Clear ();
-					for (int i = 0; i < parseA.Count; i++) {
-						JsonData objA = parseA [i];
-						if (((IDictionary)objA).Contains ("lid") && objA ["lid"] != null) {
+					for (int i = 0; i < listJson.Count; i++) {
+						JsonData itemJson = listJson [i];
+						if (((IDictionary)itemJson).Contains ("lid") && itemJson ["lid"] != null) {
 							Dictionary<string, string> dictionary = new Dictionary<string, string> ();
-							dictionary.Add ("itemid", objA ["lid"].ToString ());
-							dictionary.Add ("type", objA ["type"].ToString ());
-							dictionary.Add ("sceneLid", objA ["sceneLid"].ToString ());
-							dictionary.Add ("durability", objA ["durability"].ToString ());
-							dictionary.Add ("count", objA ["count"].ToString ());
-							if (((IDictionary)objA).Contains ("itemcategory") && objA ["itemcategory"] != null) {
-								dictionary.Add ("itemcategory", objA ["itemcategory"].ToString ());
+							dictionary.Add ("itemid", itemJson ["lid"].ToString ());
+							dictionary.Add ("type", itemJson ["type"].ToString ());
+							dictionary.Add ("sceneLid", itemJson ["sceneLid"].ToString ());
+							dictionary.Add ("durability", itemJson ["durability"].ToString ());
+							dictionary.Add ("count", itemJson ["count"].ToString ());
+							if (((IDictionary)itemJson).Contains ("itemcategory") && itemJson ["itemcategory"] != null) {
+								dictionary.Add ("itemcategory", itemJson ["itemcategory"].ToString ());
 							} else {
 								// Entries saved without a category load as "equip", and a missing
 								// item type loads as empty.
 								dictionary.Add ("itemcategory", "equip");
 							}
-							if (((IDictionary)objA).Contains ("itemtype") && objA ["itemtype"] != null) {
-								dictionary.Add ("itemtype", objA ["itemtype"].ToString ());
+							if (((IDictionary)itemJson).Contains ("itemtype") && itemJson ["itemtype"] != null) {
+								dictionary.Add ("itemtype", itemJson ["itemtype"].ToString ());
 							} else {
 								dictionary.Add ("itemtype", string.Empty);
 							}
@@ -603,9 +587,8 @@ public class BagScript : MonoBehaviour {
 	}
 	public void onButtonDown (GameObject c_obj) {
 		Debug.Log ("onButtonDown");
-		GameObject obj = c_obj;
 		m_mouseMoving = true;
-		ButtonInfoScript info = obj.GetComponent<ButtonInfoScript>();
+		ButtonInfoScript info = c_obj.GetComponent<ButtonInfoScript>();
 		if (info) {
 			Debug.Log("onButtonDown: " + info.m_buttonIndex);
 		} else {
@@ -634,8 +617,8 @@ public class BagScript : MonoBehaviour {
 			m_other.Relist (m_category);
 		}
 		Relist(m_category);
-		ButtonInfoScript[] l = gameObject.GetComponentsInChildren<ButtonInfoScript>();
-		foreach (ButtonInfoScript a in l) {
+		ButtonInfoScript[] buttons = gameObject.GetComponentsInChildren<ButtonInfoScript>();
+		foreach (ButtonInfoScript a in buttons) {
 			if (a.m_buttonIndex == m_curItem) {
 				m_curObj = a.gameObject;
 			}
@@ -782,7 +765,7 @@ public class BagScript : MonoBehaviour {
 	void showItemInfoValue (GameObject c_root,string c_name,string c_iconPath,float c_value,ref float c_startx,ref float c_starty,bool c_pre=false) {
 		if(c_value==0)return;
 		GameObject obj = (GameObject) Resources.Load ("UIBagItemInfo");
-		obj = (GameObject)Instantiate(obj);
+		obj = Instantiate(obj);
 		string value = GDataClassScript.Instance.getStr(c_name);
 		if (c_value >= 0) {
 			value+="+";
@@ -893,15 +876,14 @@ public class BagScript : MonoBehaviour {
 		// m_rowCount 6 give cellSize (400 - 6) / 7 ≈ 56.29 and horCount 394 / 60.29 → 6. spaceY is
 		// then recomputed as (394 - 337.7) / 7 ≈ 8.04, so the gaps fill the row exactly.
 		float cellSize = (rt.sizeDelta.x - padding * 2) / (m_rowCount + 1);
-		float offsetY = cellSize * 0.5f;
 		float spaceY = 4;
 		int horCount = (int)((rt.sizeDelta.x - padding * 2) / (cellSize + spaceY));
 		spaceY = (rt.sizeDelta.x - padding*2 - horCount * cellSize) / (horCount + 1);
 		// m_bagSize / horCount is integer division (12 / 6 = 2 rows). This centres the grid
 		// vertically from that row count.
-		float offseVerY = (rt.sizeDelta.y - padding * 2 - ((m_bagSize / horCount) * (cellSize + spaceY)) + spaceY) / 2; 
+		float offsetVerY = (rt.sizeDelta.y - padding * 2 - ((m_bagSize / horCount) * (cellSize + spaceY)) + spaceY) / 2; 
 		float x = spaceY + padding;
-		float y = 0 - offseVerY - padding;
+		float y = 0 - offsetVerY - padding;
 		if(m_rm==null){
 			m_rm = GameObject.Find("MapEditor").GetComponent<ResManagerScript>();
 		}
@@ -982,7 +964,7 @@ public class BagScript : MonoBehaviour {
 					} else {
 						button = (GameObject) Resources.Load("UIBagButton");
 					}
-					button = (GameObject)Instantiate(button);
+					button = Instantiate(button);
 					if (m_curItem == i) {
 						m_curObj = button;
 					}
@@ -1046,10 +1028,6 @@ public class BagScript : MonoBehaviour {
 				}
 				string itemId;
 				item.TryGetValue("itemid", out itemId);
-				string itemType;
-				item.TryGetValue("itemtype", out itemType);
-				string itemCategory;
-				item.TryGetValue("itemcategory", out itemCategory);
 				GameObject itemObj = m_rm.makeObjectByLid(itemId);
 				if (itemObj == null) {
 					continue;
@@ -1058,8 +1036,6 @@ public class BagScript : MonoBehaviour {
 					itemObj.GetComponent<RewardCommonScript>().m_durability = float.Parse(item["durability"]);
 				}
 				m_objList.Add(itemObj);
-				RewardCommonScript reward = itemObj.GetComponent<RewardCommonScript>();
-				ItemCommonScript itemcs = itemObj.GetComponent<ItemCommonScript>();
 				if (c_category != null && c_category.Length > 0 && item["itemcategory"] != c_category) {
 					// An item outside the category does not take a cell. i is stepped back so the
 					// next item lands in this cell. Its object was already added to m_objList, so
@@ -1074,7 +1050,7 @@ public class BagScript : MonoBehaviour {
 				} else {
 					button = (GameObject) Resources.Load("UIBagButton");
 				}
-				button = (GameObject)Instantiate(button);
+				button = Instantiate(button);
 				if (m_curItem == itemIndex) {
 					m_curObj = button;
 				}
@@ -1110,7 +1086,7 @@ public class BagScript : MonoBehaviour {
 			} else {
 				GameObject button = null;
 				button = (GameObject) Resources.Load("UIBagButton");
-				button = (GameObject)Instantiate(button);
+				button = Instantiate(button);
 				button.transform.parent = m_content.transform;
 				button.transform.GetComponent<RectTransform>().localScale = new Vector3 (1, 1, 1);
 				RectTransform tr = button.GetComponent<RectTransform>();

@@ -164,7 +164,7 @@ public class PlayerScript : MonoBehaviour {
 	/// <summary>
 	/// A food's hp and mp, plus its hpR and mpR shares of the maximum, capped at the maximum.
 	/// </summary>
-	public void useItme (RewardCommonScript c_reward) {
+	public void useItem (RewardCommonScript c_reward) {
 		if (c_reward == null) return;
 		m_hp = Mathf.Min(m_hpMax, m_hp + c_reward.m_hp + c_reward.m_hpR * m_hpMax);
 		m_mp = Mathf.Min(m_mpMax, m_mp + c_reward.m_mp + c_reward.m_mpR * m_mpMax);
