@@ -75,11 +75,10 @@ public class GetRewardScript : MonoBehaviour {
 		string lid	=	c_lid;
 		// showType precedence: rewardInfo json "showType" first, then a non-empty
 		// RewardCommonScript.m_showType, then m_showType. An unmatched value spawns nothing.
-		string showType = "icon";//autoIcon jump icon jumpIcon tiled
-		showType	=	m_showType;
-		LitJson.JsonData tmpJson = m_resManager.getJson (m_resManager.getIndexByLid (lid), "rewardInfo");
-		if (tmpJson != null && ((IDictionary)tmpJson).Contains("showType") == true) {
-			showType	=	tmpJson["showType"].ToString();
+		string showType	=	m_showType;//autoIcon jump icon jumpIcon tiled
+		LitJson.JsonData infoJson = m_resManager.getJson (m_resManager.getIndexByLid (lid), "rewardInfo");
+		if (infoJson != null && ((IDictionary)infoJson).Contains("showType") == true) {
+			showType	=	infoJson["showType"].ToString();
 		}else{
 			RewardCommonScript rewardInfo	=	m_resManager.getRewardInfo( lid );
 			if (rewardInfo && rewardInfo.m_showType != null && rewardInfo.m_showType.Length > 0) {
@@ -92,7 +91,7 @@ public class GetRewardScript : MonoBehaviour {
 				GDataClassScript.Instance.m_rewardSound.Play ();
 			}
 			GameObject objToSet	=	(GameObject)Resources.Load("autoIconBase");
-			objToSet	=	(GameObject)GameObject.Instantiate(objToSet);
+			objToSet	=	GameObject.Instantiate(objToSet);
 			objToSet.transform.position	=	new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
 			GameObject subObj	=	objToSet.GetComponent<ObjLinkScript>().m_obj;
 
@@ -112,16 +111,12 @@ public class GetRewardScript : MonoBehaviour {
 			}
 
 			// Json values override the category and type set above for coins.
-			if (tmpJson != null) {
-				string oType	=	tmpJson["type"].ToString();
-				string mt	=	tmpJson["mt"].ToString();
-				int level	=	(int)tmpJson["level"];
-				string itemName	=	tmpJson["itemName"].ToString();
-				baseComponent.m_category	=	tmpJson["category"].ToString();
-				baseComponent.m_type	=	oType;
-				baseComponent.m_t	=	mt;
-				baseComponent.m_level	=	level;
-				baseComponent.m_name	=	itemName;
+			if (infoJson != null) {
+				baseComponent.m_category	=	infoJson["category"].ToString();
+				baseComponent.m_type	=	infoJson["type"].ToString();
+				baseComponent.m_t	=	infoJson["mt"].ToString();
+				baseComponent.m_level	=	(int)infoJson["level"];
+				baseComponent.m_name	=	infoJson["itemName"].ToString();
 			}else{	//default
 				RewardCommonScript rewardInfo	=	m_resManager.getRewardInfo( lid );
 				if (rewardInfo == null) {
@@ -148,9 +143,9 @@ public class GetRewardScript : MonoBehaviour {
 						subSubObj.SetActive (true);
 						// The copy loses its collider and reward data so only the outer holder can
 						// be collected. Destroy takes effect at the end of the frame.
-						BoxCollider2D a1 = subSubObj.GetComponent<BoxCollider2D> ();
-						if (a1) {
-							Destroy(a1);
+						BoxCollider2D boxCollider = subSubObj.GetComponent<BoxCollider2D> ();
+						if (boxCollider) {
+							Destroy(boxCollider);
 						}
 						Destroy(subSubObj.GetComponent<RewardCommonScript>());
 					}
@@ -176,34 +171,30 @@ public class GetRewardScript : MonoBehaviour {
 			}
 
 			GameObject objToSet	=	(GameObject)Resources.Load("RewardBasePre");
-			objToSet	=	(GameObject)GameObject.Instantiate(objToSet);
+			objToSet	=	GameObject.Instantiate(objToSet);
 			RewardCommonScript baseComponent	=	objToSet.AddComponent<RewardCommonScript>();
 			baseComponent.m_index	=	c_lid;
 
-			if (tmpJson != null) {
-				string oType	=	tmpJson["type"].ToString();
-				string mt	=	tmpJson["mt"].ToString();
-				int level	=	(int)tmpJson["level"];
-				string itemName	=	tmpJson["itemName"].ToString();
-				baseComponent.m_category	=	tmpJson["category"].ToString();
-				baseComponent.m_type	=	oType;
-				baseComponent.m_t	=	mt;
-				baseComponent.m_level	=	level;
-				baseComponent.m_name	=	itemName;
+			if (infoJson != null) {
+				baseComponent.m_category	=	infoJson["category"].ToString();
+				baseComponent.m_type	=	infoJson["type"].ToString();
+				baseComponent.m_t	=	infoJson["mt"].ToString();
+				baseComponent.m_level	=	(int)infoJson["level"];
+				baseComponent.m_name	=	infoJson["itemName"].ToString();
 			}
 
 			// Icons sit one unit above the source, at z 0.
 			objToSet.transform.position	=	new Vector3(this.transform.position.x, this.transform.position.y+1.0f, 0);
 			GameObject subObj	=	objToSet.GetComponent<ObjLinkScript>().m_obj;
 			if (subObj) {
-				GameObject tmpObj	=	new GameObject();
-				if (tmpObj) {
-					tmpObj.transform.position = subObj.transform.position - new Vector3(0,0,0.001f);
-					tmpObj.transform.localScale = subObj.transform.lossyScale;
-					tmpObj.transform.parent = subObj.transform;
+				GameObject iconObj	=	new GameObject();
+				if (iconObj) {
+					iconObj.transform.position = subObj.transform.position - new Vector3(0,0,0.001f);
+					iconObj.transform.localScale = subObj.transform.lossyScale;
+					iconObj.transform.parent = subObj.transform;
 				}
 				
-				SpriteRenderer sr	=	tmpObj.AddComponent<SpriteRenderer> ();
+				SpriteRenderer sr	=	iconObj.AddComponent<SpriteRenderer> ();
 				sr.sprite	=	m_resManager.getIconInResUseInfo (lid);
 				if (sr.sprite == null) {
 					sr.sprite	=	m_resManager.getIconInRes (lid);
@@ -216,38 +207,34 @@ public class GetRewardScript : MonoBehaviour {
 		}else if (showType == "tiled") {
 			// Tiled drops need a DrawableItemScript on this object for the grid cell. Without one
 			// nothing is placed.
-			DrawableItemScript dis	=	this.gameObject.GetComponent<DrawableItemScript> ();
-			if (dis) {
-				GameObject rew	=	m_resManager.makeObjectByLid(lid);
-				if (rew == null) {
+			DrawableItemScript drawable	=	this.gameObject.GetComponent<DrawableItemScript> ();
+			if (drawable) {
+				GameObject placedObj	=	m_resManager.makeObjectByLid(lid);
+				if (placedObj == null) {
 					return;
 				}
 				// Grid cell times tile size gives world position. z is fixed at 14.
-				rew.transform.position	=	new Vector3(dis.m_atX*mapScript.m_tiledWdith,dis.m_atY*mapScript.m_tiledHeight,14.0f);
-				DrawableItemScript disdis	=	rew.GetComponent<DrawableItemScript> ();
-				rew.SetActive(true);
+				placedObj.transform.position	=	new Vector3(drawable.m_atX*mapScript.m_tiledWdith,drawable.m_atY*mapScript.m_tiledHeight,14.0f);
+				DrawableItemScript placed	=	placedObj.GetComponent<DrawableItemScript> ();
+				placedObj.SetActive(true);
 				// The placed object inherits this object's scene mode.
-				disdis.m_sceneMode = this.gameObject.GetComponent<DrawableItemScript> ().m_sceneMode;
-				rew.SendMessage("startRun", SendMessageOptions.DontRequireReceiver);
+				placed.m_sceneMode = this.gameObject.GetComponent<DrawableItemScript> ().m_sceneMode;
+				placedObj.SendMessage("startRun", SendMessageOptions.DontRequireReceiver);
 			}
 
 			return;
 		}else if (showType == "jumpIcon") {
 			GameObject objToSet	=	(GameObject)Resources.Load("RewardBasePre");
-			objToSet	=	(GameObject)GameObject.Instantiate(objToSet);
+			objToSet	=	GameObject.Instantiate(objToSet);
 			RewardCommonScript baseComponent	=	objToSet.AddComponent<RewardCommonScript>();
 			baseComponent.m_index	=	c_lid;
 
-			if (tmpJson != null) {
-				string oType	=	tmpJson["type"].ToString();
-				string mt	=	tmpJson["mt"].ToString();
-				int level	=	(int)tmpJson["level"];
-				string itemName	=	tmpJson["itemName"].ToString();
-				baseComponent.m_category	=	tmpJson["category"].ToString();
-				baseComponent.m_type	=	oType;
-				baseComponent.m_t	=	mt;
-				baseComponent.m_level	=	level;
-				baseComponent.m_name	=	itemName;
+			if (infoJson != null) {
+				baseComponent.m_category	=	infoJson["category"].ToString();
+				baseComponent.m_type	=	infoJson["type"].ToString();
+				baseComponent.m_t	=	infoJson["mt"].ToString();
+				baseComponent.m_level	=	(int)infoJson["level"];
+				baseComponent.m_name	=	infoJson["itemName"].ToString();
 			}else{	//default
 				RewardCommonScript rewardInfo	=	m_resManager.getRewardInfo( lid );
 				if (rewardInfo) {
@@ -280,21 +267,21 @@ public class GetRewardScript : MonoBehaviour {
 						subSubObj.transform.localScale = subObj.transform.lossyScale;
 						subSubObj.transform.parent = subObj.transform;
 						subSubObj.SetActive (true);
-						BoxCollider2D a1 = subSubObj.GetComponent<BoxCollider2D> ();
-						if (a1) {
-							Destroy(a1);
+						BoxCollider2D boxCollider = subSubObj.GetComponent<BoxCollider2D> ();
+						if (boxCollider) {
+							Destroy(boxCollider);
 						}
 						Destroy(subSubObj.GetComponent<RewardCommonScript>());
 					}
 				}else{
-					GameObject tmpObj	=	new GameObject();
-					if (tmpObj) {
-						tmpObj.transform.position = subObj.transform.position - new Vector3(0, 0, 0.001f);
-						tmpObj.transform.localScale = subObj.transform.lossyScale;
-						tmpObj.transform.parent = subObj.transform;
+					GameObject iconObj	=	new GameObject();
+					if (iconObj) {
+						iconObj.transform.position = subObj.transform.position - new Vector3(0, 0, 0.001f);
+						iconObj.transform.localScale = subObj.transform.lossyScale;
+						iconObj.transform.parent = subObj.transform;
 					}
 					
-					SpriteRenderer sr	=	tmpObj.AddComponent<SpriteRenderer> ();
+					SpriteRenderer sr	=	iconObj.AddComponent<SpriteRenderer> ();
 					sr.sprite	=	m_resManager.getIconInResUseInfo (lid);
 					if (sr.sprite == null) {
 						//seek from local
@@ -463,16 +450,8 @@ public class GetRewardScript : MonoBehaviour {
 				m_resManager = GameObject.Find ("MapEditor").GetComponent<ResManagerScript> ();
 			}
 
-			DrawableItemScript itemInfo	=	m_itemInfo;
-			int curRes	=	PlayerPrefs.GetInt(itemInfo.m_lid);
 			float atkR	=	0;
 			float def	=	0;
-			float leathDef	=	0;
-			float flashDef	=	0;
-			float fireDef	=	0;
-			float iceDef	=	0;
-			
-			float durability	=	0.0f;
 			
 			float poisonAtt	=	0;
 			float poisonDef	=	0;
@@ -487,7 +466,6 @@ public class GetRewardScript : MonoBehaviour {
 			
 			
 			//info
-			string oType	=	"weapon";
 			List<Dictionary<string, string> >	infoList	=	null;
 			// Level falls back from m_level to c_level, then to 1.
 			int resLvl	=	m_level;
@@ -523,10 +501,10 @@ public class GetRewardScript : MonoBehaviour {
 					infoType	=	rewardInfo.m_type;
 					itemLvl	=	rewardInfo.m_level;
 				}
-				LitJson.JsonData tmpJson	=	m_itemInfo.m_resManager.getJson(m_itemInfo.m_resManager.getIndexByLid (infoData["lid"].ToString()), "rewardInfo");
-				if (tmpJson != null) {
-					infoType	=	tmpJson["type"].ToString();
-					itemLvl	=	(int)tmpJson["level"];
+				LitJson.JsonData infoJson	=	m_itemInfo.m_resManager.getJson(m_itemInfo.m_resManager.getIndexByLid (infoData["lid"].ToString()), "rewardInfo");
+				if (infoJson != null) {
+					infoType	=	infoJson["type"].ToString();
+					itemLvl	=	(int)infoJson["level"];
 				}
 				if (infoType == "aex" || infoType == "torch"  || infoType == "weapon" || infoType == "knife" || infoType == "sword" || infoType == "gun") {
 					foundItem	=	true;
