@@ -18,12 +18,12 @@ public class CommonDlgScript : MonoBehaviour {
 	/// </summary>
 	public void hideThis()
 	{
-		MoveToScriptForUI toM = gameObject.AddComponent<MoveToScriptForUI>();
-		toM.m_autoDelObj = true;
-		toM.m_dest = new Vector2(0,0);
-		AutoHideUIScript AUIH = gameObject.AddComponent<AutoHideUIScript>();
-		AUIH.setTime(0.1f,0.0f);
-		AUIH.m_delWhenHide = true;
+		MoveToScriptForUI moveTo = gameObject.AddComponent<MoveToScriptForUI>();
+		moveTo.m_autoDelObj = true;
+		moveTo.m_dest = new Vector2(0,0);
+		AutoHideUIScript autoHide = gameObject.AddComponent<AutoHideUIScript>();
+		autoHide.setTime(0.1f,0.0f);
+		autoHide.m_delWhenHide = true;
 	}
 
 	public void onButtonDown()

@@ -61,13 +61,12 @@ public class CommonMenusScript : MonoBehaviour {
 
 				}
 
-				GameObject gameObj = obj;
-				if(gameObj)
+				if(obj)
 				{
-					EventTrigger trigger = gameObj.GetComponent<EventTrigger>();
+					EventTrigger trigger = obj.GetComponent<EventTrigger>();
 					if (trigger == null)
 					{
-						trigger = gameObj.AddComponent<EventTrigger>();
+						trigger = obj.AddComponent<EventTrigger>();
 					}
 					// The trigger list is replaced rather than appended, so calling setButtons
 					// again adds no second listener and drops any entries set up before.
@@ -75,9 +74,7 @@ public class CommonMenusScript : MonoBehaviour {
 					EventTrigger.Entry en = new EventTrigger.Entry();
 					en.eventID = EventTriggerType.PointerClick;
 					en.callback = new EventTrigger.TriggerEvent();
-					UnityEngine.Events.UnityAction<BaseEventData> call = 
-						new UnityEngine.Events.UnityAction<BaseEventData>(onButtonClose);
-					en.callback.AddListener(call);
+					en.callback.AddListener(onButtonClick);
 					trigger.triggers.Add(en);
 				}
 				else
@@ -90,7 +87,7 @@ public class CommonMenusScript : MonoBehaviour {
 	/// <summary>
 	/// Names that match no branch do nothing. All clicks are ignored while onWait is in effect.
 	/// </summary>
-	void onButtonClose(BaseEventData arg0)
+	void onButtonClick(BaseEventData arg0)
 	{
 
 		if (m_waiting) return;
@@ -168,10 +165,10 @@ public class CommonMenusScript : MonoBehaviour {
 				GDataClassScript.Instance.m_gemsCount-= 100;
 				GDataClassScript.Instance.saveGemsToLoc();
 				GDataClassScript.Instance.m_gemsButtonUsed = true;
-				GameObject obj1 = GameObject.Find("MapEditor");
-				if (obj1)
+				GameObject mapObj = GameObject.Find("MapEditor");
+				if (mapObj)
 				{
-					AutoMapShowScript script = obj1.GetComponent<AutoMapShowScript>();
+					AutoMapShowScript script = mapObj.GetComponent<AutoMapShowScript>();
 					script.m_player.SetActive(true);
     				// The revive sets full hp and animator status 0, shows the sword again, then
     				// sets cantRecvATK with a count of 30 and clears the target.
@@ -208,12 +205,12 @@ public class CommonMenusScript : MonoBehaviour {
 
 			if(name =="ContinueButtonad")
 			{		
-				GameObject obj1 = GameObject.Find("MapEditor");
-				if (obj1)
+				GameObject mapObj = GameObject.Find("MapEditor");
+				if (mapObj)
 				{
 					// The player is revived before the ad is shown.
 					GDataClassScript.Instance.m_adButtonUsed = true;
-					AutoMapShowScript script = obj1.GetComponent<AutoMapShowScript>();
+					AutoMapShowScript script = mapObj.GetComponent<AutoMapShowScript>();
 					script.m_player.SetActive(true);
     				script.m_player.GetComponent<PlayerScript>().m_hp = script.m_player.GetComponent<PlayerScript>().m_hpMax;
 					if (script.m_player.GetComponent<PlayerScript>().m_ani)
@@ -315,10 +312,10 @@ public class CommonMenusScript : MonoBehaviour {
 			if(name =="Note")
             {
 
-                GameObject obj1 = GameObject.Find("TitleSceneScript");
-                if(obj1)
+                GameObject titleObj = GameObject.Find("TitleSceneScript");
+                if(titleObj)
                 {
-                    TitleSceneMainScript s = obj1.GetComponent<TitleSceneMainScript>();
+                    TitleSceneMainScript s = titleObj.GetComponent<TitleSceneMainScript>();
                     s.onShowNote();
                 }
             }
@@ -341,10 +338,10 @@ public class CommonMenusScript : MonoBehaviour {
 			}
 			if(name =="ResetMapButton")
 		    {
-		          GameObject obj1 = GameObject.Find("MapEditor");
-		            if(obj1)
+		          GameObject mapObj = GameObject.Find("MapEditor");
+		            if(mapObj)
 		            {
-		                AutoMapShowScript s = obj1.GetComponent<AutoMapShowScript>();
+		                AutoMapShowScript s = mapObj.GetComponent<AutoMapShowScript>();
 		                s.showResetMapUI();
 		            }
 					Camera.main.GetComponent<CameraConMainScript>().hideThisUI(gameObject);
@@ -381,7 +378,7 @@ public class CommonMenusScript : MonoBehaviour {
 			if (name =="MsgButton")
 			{
 		    	GameObject uiObj = (GameObject)Resources.Load("UIMessageShow");
-		    	uiObj = (GameObject)Instantiate(uiObj);
+		    	uiObj = Instantiate(uiObj);
 				// New dialogs go under this menu's parent so they share its canvas. Setting
 				// transform.parent keeps the world position, so anchoredPosition is reset to (0,0)
 				// afterwards.
@@ -399,7 +396,7 @@ public class CommonMenusScript : MonoBehaviour {
 		    	GameObject uiObj = (GameObject)Resources.Load("UIFeedbackDlg");
 				if(uiObj)
 				{
-		    		uiObj = (GameObject)Instantiate(uiObj);
+		    		uiObj = Instantiate(uiObj);
 					uiObj.transform.parent = gameObject.transform.parent;
 					GDataClassScript.Instance.handleUI(uiObj);
 		    		uiObj.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
@@ -421,7 +418,7 @@ public class CommonMenusScript : MonoBehaviour {
 		    	GameObject uiObj = (GameObject)Resources.Load("UICommentsDlg");
 				if(uiObj)
 				{
-		    		uiObj = (GameObject)Instantiate(uiObj);
+		    		uiObj = Instantiate(uiObj);
 					uiObj.transform.parent = gameObject.transform.parent;
 					GDataClassScript.Instance.handleUI(uiObj);
 		    		uiObj.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
@@ -449,10 +446,10 @@ public class CommonMenusScript : MonoBehaviour {
 			if ((button.gameObject) != gameObject)
 			{
 
-				AutoHideUIScript tmp =
-				 ((Button)button).gameObject.AddComponent<AutoHideUIScript>();
-				tmp.m_showThis = true;
-				tmp.m_speed = 0.1f;
+				AutoHideUIScript autoHide =
+				 button.gameObject.AddComponent<AutoHideUIScript>();
+				autoHide.m_showThis = true;
+				autoHide.m_speed = 0.1f;
 
 			}
 		}
@@ -480,8 +477,8 @@ public class CommonMenusScript : MonoBehaviour {
 			{
 		
 
-				AutoShowForUI  tmp = ((Button)button).gameObject.AddComponent<AutoShowForUI>();
-				tmp.setTime(0.1f,1.0f,true);
+				AutoShowForUI  autoShow = button.gameObject.AddComponent<AutoShowForUI>();
+				autoShow.setTime(0.1f,1.0f,true);
 			}
 
 		}
