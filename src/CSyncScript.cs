@@ -23,18 +23,16 @@ public class CSyncScript : MonoBehaviour
 
     void FixedUpdate()
     {
-        byte[] bytes = new byte[2];
-        bytes[0] = (byte)'a';
         float x = base.transform.position.x;
         MemoryStream m = new MemoryStream();
         BinaryWriter b = new BinaryWriter(m);
-        b.Write((char)'a');
+        b.Write('a');
         b.Write(x);
         b.Flush();
         // With BinaryWriter's default UTF-8 encoding, 'a' takes one byte and the float four, so
         // the packet sent is 5 bytes.
-        byte[] ss = m.ToArray();
-        Send(ss);
+        byte[] packet = m.ToArray();
+        Send(packet);
 
         Debug.Log("len: " + m.Length.ToString());
     }

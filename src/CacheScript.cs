@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CacheScript : MonoBehaviour
 {
-    //最small的流星
+    //最小的流星
     private GameObject[] m_listMin;
     private int m_listMinSize;
     private int m_listMinLastPos;

@@ -53,9 +53,9 @@ public class ClickBoxScript : MonoBehaviour {
 		m_image.transform.eulerAngles = new Vector3(0,0,0);
 		if (m_effectWhenShow)
 		{
-			GameObject obj = GameObject.Instantiate(m_effectWhenShow
+			GameObject.Instantiate(m_effectWhenShow
 			, new Vector3(transform.position.x, transform.position.y, -8) , 
-			new Quaternion()) as GameObject;
+			new Quaternion());
 		}
 	}
 }

@@ -21,18 +21,16 @@ public class GridInfoScript : MonoBehaviour {
 	/// A new sprite centred on its pivot is created on every call.
 	/// </summary>
 	public void useThis(int c_layer) {
-		Sprite spt	=	null;
 		Texture2D bgImg	=	(Texture2D)Resources.Load("gridBgHold");
-		spt	=	Sprite.Create(bgImg, new Rect(0,0,bgImg.width, bgImg.height), new Vector2(0.5f, 0.5f));
+		Sprite spt	=	Sprite.Create(bgImg, new Rect(0,0,bgImg.width, bgImg.height), new Vector2(0.5f, 0.5f));
 		this.gameObject.GetComponent<SpriteRenderer>().sprite	=	spt;
 
 		m_hold	=	c_layer;
 	}
 
 	public void clearThis() {
-		Sprite spt	=	null;
 		Texture2D bgImg	=	(Texture2D)Resources.Load("gridBg");
-		spt	=	Sprite.Create(bgImg, new Rect(0,0,bgImg.width, bgImg.height), new Vector2(0.5f, 0.5f));
+		Sprite spt	=	Sprite.Create(bgImg, new Rect(0,0,bgImg.width, bgImg.height), new Vector2(0.5f, 0.5f));
 		this.gameObject.GetComponent<SpriteRenderer>().sprite	=	spt;
 
 		m_hold	=	-1;

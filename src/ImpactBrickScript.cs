@@ -10,20 +10,20 @@ public class ImpactBrickScript : MonoBehaviour
             if (box && !box.dontUseHP)
             {
                 // The rigidbody is on the parent object.
-                Rigidbody2D bodyy = this.gameObject.transform.parent.gameObject.GetComponent<Rigidbody2D>();
+                Rigidbody2D body = this.gameObject.transform.parent.gameObject.GetComponent<Rigidbody2D>();
                 // Only upward motion above 0.1 counts; resting or falling contact never hits the
                 // box.
-                if (bodyy.velocity.y > 0.1f)
+                if (body.velocity.y > 0.1f)
                 {
                     box.onUnattack(this.gameObject, 1000.0f, null, string.Empty);
                     if (this.gameObject.transform.parent)
                     {
-                        Vector2 v = bodyy.velocity;
+                        Vector2 v = body.velocity;
                         // Horizontal speed is kept; upward speed is replaced with a slight
                         // downward one before the push down.
                         v.y = -0.01f;
-                        bodyy.velocity = v;
-                        bodyy.AddForce(new Vector3(0, -100, 0));
+                        body.velocity = v;
+                        body.AddForce(new Vector3(0, -100, 0));
                     }
                 }
             }
@@ -40,16 +40,16 @@ public class ImpactBrickScript : MonoBehaviour
             BoxScript box = obj.gameObject.GetComponent<BoxScript>();
             if (box && !box.dontUseHP)
             {
-                Rigidbody2D bodyy = this.gameObject.transform.parent.gameObject.GetComponent<Rigidbody2D>();
-                if (bodyy.velocity.y > 0.1f)
+                Rigidbody2D body = this.gameObject.transform.parent.gameObject.GetComponent<Rigidbody2D>();
+                if (body.velocity.y > 0.1f)
                 {
                     box.onUnattack(this.gameObject, 1000.0f, null, string.Empty);
                     if (this.gameObject.transform.parent)
                     {
-                        Vector2 v = bodyy.velocity;
+                        Vector2 v = body.velocity;
                         v.y = -0.01f;
-                        bodyy.velocity = v;
-                        bodyy.AddForce(new Vector3(0, -100, 0));
+                        body.velocity = v;
+                        body.AddForce(new Vector3(0, -100, 0));
                     }
                 }
             }
