@@ -426,7 +426,7 @@ public class BagScript : MonoBehaviour {
 				return;
 			}
 		} else {
-			if (GDataClassScript.Instance.isCanAddItem (itemId, 12, null, null, null, 1, m_sceneBag, null)!= null) {
+			if (GDataClassScript.Instance.isCanAddItem (itemId, 12, null, null, null, 1, true, null)!= null) {
 				GDataClassScript.Instance.showNote (GDataClassScript.Instance.m_lng.getStr ("Your bag is full"));
 				return;
 			}

@@ -253,6 +253,15 @@ public class BagTests
 		Host.Step();
 		Assert.StartsWith("lgrBread3 lgrKey", shown(chest));
 		Assert.Equal(12, chest.m_content.GetComponentsInChildren<ButtonInfoScript>().Length);
+		while (Play.bag.Count < 12) Play.data.addItem("lgrKey", null, null, null, 1);
+		Object.Destroy(Play.obj("UINoteDlg(Clone)"));
+		string inChest = shown(chest);
+		down(cell(chest, 1).gameObject);
+		chest.onMoveItemTo(bag);
+		Host.Step();
+		Assert.Equal("Your bag is full", note());
+		Assert.Equal(12, Play.bag.Count);
+		Assert.Equal(inChest, shown(chest));
 	}
 
 	// The sword equipped and saved is back in its slot at the next start, not in the bag.
